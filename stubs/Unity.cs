@@ -103,10 +103,12 @@ namespace UnityEngine
             Write($"{name}: play");
         }
 
+        // Only a source that is playing has anything to stop.
         public void Stop()
         {
+            if (isPlaying)
+                Write($"{name}: stop");
             isPlaying = false;
-            Write($"{name}: stop");
         }
 
         public void PlayOneShot(AudioClip clip) => Write($"{name}: {clip.name}");
