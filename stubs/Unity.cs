@@ -8,7 +8,7 @@ using System.Reflection;
 
 namespace UnityEngine
 {
-    public enum HideFlags { None, HideAndDontSave }
+    public enum HideFlags { HideAndDontSave }
 
     public class Object
     {
@@ -67,9 +67,7 @@ namespace UnityEngine
         public Vector3 position { get; set; }
     }
 
-    public class Behaviour : Component { }
-
-    public class MonoBehaviour : Behaviour { }
+    public class MonoBehaviour : Component { }
 
     public struct Vector3
     {
@@ -89,7 +87,7 @@ namespace UnityEngine
 
     public class AudioClip : Object { }
 
-    public class AudioSource : Behaviour
+    public class AudioSource : Component
     {
         public static readonly List<string> Played = new List<string>();
 
@@ -127,7 +125,7 @@ namespace UnityEngine
     {
         string[] lines;
 
-        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { name = path, lines = File.ReadAllLines(path) } : null;
+        public static AssetBundle LoadFromFile(string path) => File.Exists(path) ? new AssetBundle { lines = File.ReadAllLines(path) } : null;
 
         public T[] LoadAllAssets<T>() where T : Object, new() => lines.Where(l => l.Trim() != "").Select(l => new T { name = l.Trim() }).ToArray();
     }
