@@ -156,8 +156,12 @@ public class JobTests
         Assert.False(duck.GetDuckData().angry);
         duck.enemy.StateStunned.stunTimer = 6.5f;
         duck.StateStun();
-        duck.enemy.StateStunned.stunTimer = 12.5f;
-        duck.StateStun();
+        // A fresh 12 s stun, then each of its frames: still one line for it.
+        for (float timer = 12.5f; timer > 0; timer -= 0.25f)
+        {
+            duck.enemy.StateStunned.stunTimer = timer;
+            duck.StateStun();
+        }
         Assert.Equal(new[] { "duck: demoangry", "duck: democalm", "duck: demostun", "duck: demostun" }, Played());
     }
 

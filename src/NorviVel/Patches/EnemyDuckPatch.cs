@@ -79,13 +79,19 @@ namespace NorviVel.Patches {
             if (!SemiFunc.IsMasterClientOrSingleplayer())
                 return;
 
-            // The stun window checks, covering 6 to 7 and 12 to 13 seconds, are meant to catch the
-            // first frames of a fresh 6 or 12 second stun, so one line plays per stun instead of
-            // one every frame.
+            // The stun window checks, covering 6 to 7 and 12 to 13 seconds, catch a fresh 6 or 12
+            // second stun; the line plays on its first frame in a window only, so one line plays
+            // per stun instead of one every frame.
             if (__instance.enemy.IsStunned()) {
+                // A timer that went up since the last frame is a fresh stun.
+                if (__instance.enemy.StateStunned.stunTimer > __instance.GetDuckData().stunTimer)
+                    __instance.GetDuckData().stunLine = false;
+                __instance.GetDuckData().stunTimer = __instance.enemy.StateStunned.stunTimer;
+
                 //Si el stun es de 12 segundos o de 6
-                if ((__instance.enemy.StateStunned.stunTimer >= 6 && __instance.enemy.StateStunned.stunTimer <=7) ||
-                    (__instance.enemy.StateStunned.stunTimer >= 12 && __instance.enemy.StateStunned.stunTimer <=13)) {
+                if (!__instance.GetDuckData().stunLine && ((__instance.enemy.StateStunned.stunTimer >= 6 && __instance.enemy.StateStunned.stunTimer <=7) ||
+                    (__instance.enemy.StateStunned.stunTimer >= 12 && __instance.enemy.StateStunned.stunTimer <=13))) {
+                    __instance.GetDuckData().stunLine = true;
 
                     mySync gameObjectsSync = myHelper.GetOrSetSync_Duck(__instance);
                     gameObjectsSync.SyncSound("duck", "stun", myHelper.GetRandomSound(StunClips));
