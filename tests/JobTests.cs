@@ -248,6 +248,12 @@ public class JobTests
         }
         hunter.ShootRPC(new Vector3(x + 0.5f, 0, 0));
         Assert.Empty(Played());
+        // A wall and a floor beside a player: one line, by the player alone.
+        Place("wall", "Default", 10);
+        Place("floor", "Default", 10);
+        Place("player", "Player", 10).AddComponent<PlayerController>();
+        hunter.ShootRPC(new Vector3(x + 10, 0, 0));
+        Assert.Equal(new[] { "hunter: sniperhitbundle" }, Played());
     }
 
     [Fact]

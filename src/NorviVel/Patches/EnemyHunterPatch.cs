@@ -89,27 +89,27 @@ namespace NorviVel.Patches {
                                 PlayRandomLine(__instance, "player");
                             }
 
-                            break;
+                            return;
                         }
 
                         PlayerTumble player2 = collider.GetComponentInParent<PlayerTumble>();
                         if (player2 != null) {
                             PlayRandomLine(__instance, "player");
-                            break;
+                            return;
                         }
 
                         // Hits on an enemy use the same line as a player hit.
                         var enemyRigidbody = collider.GetComponentInParent<EnemyRigidbody>();
                         if (enemyRigidbody != null) {
                             PlayRandomLine(__instance, "player");
-                            break;
+                            return;
                         }
-
-                        // Because this sits inside the loop, a collider that belongs to none of
-                        // the above plays the miss line. If nothing at all overlaps, no line
-                        // plays.
-                        PlayRandomLine(__instance, "miss");
                     }
+
+                    // Colliders that belong to none of the above play the miss line once. If
+                    // nothing at all overlaps, no line plays.
+                    if (hits.Length > 0)
+                        PlayRandomLine(__instance, "miss");
                 }
             }
         }
