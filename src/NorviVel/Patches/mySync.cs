@@ -122,7 +122,7 @@ namespace NorviVel.Patches {
                         // The death clip plays at a fixed point in the world, so it still sounds
                         // after the tick is destroyed.
                         case "dead":
-                            if (!audioSource.isPlaying)
+                            if (audioSource.isPlaying)
                                 audioSource.Stop();
                             AudioSource.PlayClipAtPoint(EnemyTickPatch.DeadClips[clip], audioSource.transform.position);
                             return;
