@@ -52,17 +52,17 @@ public class ValdaLix : BaseUnityPlugin
     {
         string TargetBundlePath = System.IO.Path.Combine(modFolder, bundleName);
         // LoadFromFile returns null when the bundle is missing, and that skips this list.
-        var objs = UnityEngine.AssetBundle.LoadFromFile(TargetBundlePath);
-        if (objs == null)
+        var bundle = UnityEngine.AssetBundle.LoadFromFile(TargetBundlePath);
+        if (bundle == null)
             return;
 
-        var assetName = objs.LoadAllAssets<UnityEngine.AudioClip>();
-        if (assetName.Length == 0)
+        var clips = bundle.LoadAllAssets<UnityEngine.AudioClip>();
+        if (clips.Length == 0)
             return;
 
-        foreach(AudioClip asset in assetName)
+        foreach(AudioClip clip in clips)
         {
-            loadedClips.Add(asset);
+            loadedClips.Add(clip);
         }
     }
 

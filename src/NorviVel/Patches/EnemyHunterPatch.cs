@@ -92,8 +92,8 @@ namespace NorviVel.Patches {
                             return;
                         }
 
-                        PlayerTumble player2 = collider.GetComponentInParent<PlayerTumble>();
-                        if (player2 != null) {
+                        PlayerTumble tumble = collider.GetComponentInParent<PlayerTumble>();
+                        if (tumble != null) {
                             PlayRandomLine(__instance, "player");
                             return;
                         }

@@ -38,9 +38,9 @@ namespace NorviVel.Patches {
                         {
                             // Only a duck that already has a sync component can play the line;
                             // none is created here.
-                            mySync ducky = duck.GetComponent<mySync>();
-                            if (ducky != null){
-                                ducky.SyncSound("duck", "roto", myHelper.GetRandomSound(EnemyDuckPatch.ValRotoClips));
+                            mySync duckSync = duck.GetComponent<mySync>();
+                            if (duckSync != null){
+                                duckSync.SyncSound("duck", "roto", myHelper.GetRandomSound(EnemyDuckPatch.ValRotoClips));
                             }
                         }
                     }
