@@ -62,7 +62,7 @@ namespace NorviVel.Patches {
         // RPC down here
 
         [HarmonyPatch(typeof(EnemyHunter), "ShootRPC")]
-        public static class EnemyScript_ShootRPC_Patch {
+        public static class ShootRPCPatch {
             /// <summary>
             /// Runs after every shot. It looks in a small sphere at the impact point to sort out
             /// what was hit.
