@@ -31,10 +31,10 @@ namespace NorviVel.Patches {
             if (!PhotonNetwork.IsConnected)
                 return;
 
-            PhotonView photonView = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
+            _ = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
             // Creating the sync component early ties it to this duck before any sound event needs
             // it.
-            mySync gameObjectsSync = myHelper.GetOrSetSync_Duck(__instance);
+            myHelper.GetOrSetSync_Duck(__instance);
         }
 
         // RPCs

@@ -27,8 +27,8 @@ namespace NorviVel.Patches {
             // Without a network connection no sync component is set up at this point.
             if (!PhotonNetwork.IsConnected)
                 return;
-            PhotonView photonView = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
-            mySync gameObjectsSync = myHelper.GetOrSetSync_Hunter(__instance);
+            _ = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
+            myHelper.GetOrSetSync_Hunter(__instance);
         }
 
         /// <summary>

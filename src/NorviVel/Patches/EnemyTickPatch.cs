@@ -22,8 +22,8 @@ namespace NorviVel.Patches {
         {
             if (!PhotonNetwork.IsConnected)
                 return;
-            PhotonView photonView = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
-            mySync gameObjectsSync = myHelper.GetOrSetSync_Tick(__instance);
+            _ = __instance.gameObject.GetComponent<PhotonView>() ?? __instance.gameObject.AddComponent<PhotonView>();
+            myHelper.GetOrSetSync_Tick(__instance);
         }
 
         [HarmonyPatch("Suck")]

@@ -22,7 +22,7 @@ namespace NorviVel.Patches {
             Collider[] hits = Physics.OverlapSphere(___valuableObject.transform.position, 15f, layers);
             foreach (Collider collider in hits)
             {
-                EnemyParent enemyParent = ((Component)collider).GetComponentInParent<EnemyParent>();
+                EnemyParent enemyParent = collider.GetComponentInParent<EnemyParent>();
                 if (enemyParent)
                 {
                     // Only duck enemies are matched, by the name of their spawned clone.
