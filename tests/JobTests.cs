@@ -71,7 +71,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J1_LoadDetachesHidesFillsEveryListAndPatches()
+    public void LoadDetachesHidesFillsEveryListAndPatches()
     {
         Assert.Null(plugin.transform.parent);
         Assert.Equal(HideFlags.HideAndDontSave, plugin.gameObject.hideFlags);
@@ -89,7 +89,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_ConnectedEnemiesGetAPhotonViewAndTheirSync()
+    public void ConnectedEnemiesGetAPhotonViewAndTheirSync()
     {
         var duck = SpawnDuck();
         var hunter = Spawn<EnemyHunter>("hunter");
@@ -101,7 +101,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J2_OfflineEnemiesGetNeither()
+    public void OfflineEnemiesGetNeither()
     {
         PhotonNetwork.IsConnected = false;
         Assert.All(new Component[] { SpawnDuck(), Spawn<EnemyHunter>("hunter"), Spawn<EnemyTick>("tick") }, enemy =>
@@ -112,7 +112,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_SyncSoundPlaysTheClipOnTheEnemysSetUpSource()
+    public void SyncSoundPlaysTheClipOnTheEnemysSetUpSource()
     {
         var duck = SpawnDuck();
         var hunter = Spawn<EnemyHunter>("hunter");
@@ -126,7 +126,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J3_NoClipUnknownNamesAPlayingSourceAndTheTicksDeathAtItsPosition()
+    public void NoClipUnknownNamesAPlayingSourceAndTheTicksDeathAtItsPosition()
     {
         var duck = SpawnDuck();
         var sync = duck.GetComponent<mySync>();
@@ -145,7 +145,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_DuckAngryCalmAndStunLines()
+    public void DuckAngryCalmAndStunLines()
     {
         var duck = SpawnDuck();
         duck.stateImpulse = true;
@@ -166,7 +166,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_NoLineWithoutImpulseWhileTheTimerRunsOrOutsideTheStunWindows()
+    public void NoLineWithoutImpulseWhileTheTimerRunsOrOutsideTheStunWindows()
     {
         var duck = SpawnDuck();
         duck.StateAttackStart();
@@ -179,7 +179,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J4_BucketCaughtThenTrappedEvery550FramesThenFreedOnce()
+    public void BucketCaughtThenTrappedEvery550FramesThenFreedOnce()
     {
         var duck = SpawnDuck();
         duck.duckBucketActive = true;
@@ -206,7 +206,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_CalmDuckNearABrokenValuablePlaysTheBrokenLine()
+    public void CalmDuckNearABrokenValuablePlaysTheBrokenLine()
     {
         SpawnDuck();
         BreakValuable(5);
@@ -214,7 +214,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J5_NoLineForAnAngryStunnedFarOrUnsyncedDuckOrWithoutAValuable()
+    public void NoLineForAnAngryStunnedFarOrUnsyncedDuckOrWithoutAValuable()
     {
         SpawnDuck().GetDuckData().angry = true;
         SpawnDuck().enemy.StateStunned.stunTimer = 3;
@@ -230,7 +230,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J6_HunterShotsPlayALineByWhatWasHit()
+    public void HunterShotsPlayALineByWhatWasHit()
     {
         var hunter = Spawn<EnemyHunter>("hunter");
         var targets = new (Action<GameObject> make, string layer, string line)[] {
@@ -257,7 +257,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J7_TickAttackLeaveAndDeadLines()
+    public void TickAttackLeaveAndDeadLines()
     {
         var tick = Spawn<EnemyTick>("tick");
         tick.Suck();
@@ -269,7 +269,7 @@ public class JobTests
     }
 
     [Fact]
-    public void J8_HeadLaughsOnlyWhileChasingOnItsOwn2DSource()
+    public void HeadLaughsOnlyWhileChasingOnItsOwn2DSource()
     {
         Assert.NotNull(Spawn<EnemyBombThrowerHead>("head").soundLaugh.Source);
         var source = new GameObject("head").AddComponent<AudioSource>();
